@@ -87,7 +87,7 @@ namespace MM4RomEdit.baseService
         /// <summary>
         /// Messages sent through here always have isEnd false.
         /// </summary>
-        protected void createMessage(string msg, ProcessStateEnum code, Object dataForProcess)
+        protected void createMessage(string msg, ProcessStateEnum code, Object dataForProcess = null)
         {
             pushMessage(msg, code,dataForProcess, false);
         }
