@@ -48,6 +48,9 @@ namespace MM4RomEdit
         public MainForm()
         {
             InitializeComponent();
+            // Under Mono the owner-drawn tree paints its selected node without a highlight, so
+            // the node that the search box selects could not be seen.
+            searchTree1.TreeView.DrawMode = TreeViewDrawMode.Normal;
             foreach (string key in tableKeys)
             {
                 tsmiDataTable.DropDownItems.Add(key, null, (s, e) => showDataTable(key));
@@ -114,7 +117,7 @@ namespace MM4RomEdit
         /// </summary>
         private void searchTree1_Click(object sender, EventArgs e)
         {
-            TreeNode node = searchTree1.TreeView.SelectedNode;
+            TreeNode node = clickedNode(e);
             if (node == null)
             {
                 return;
@@ -139,7 +142,7 @@ namespace MM4RomEdit
         /// </summary>
         private void searchTree1_DoubleClick(object sender, EventArgs e)
         {
-            TreeNode node = searchTree1.TreeView.SelectedNode;
+            TreeNode node = clickedNode(e);
             if (node == null || node.Tag != null || !File.Exists(node.Name))
             {
                 return;
@@ -164,6 +167,15 @@ namespace MM4RomEdit
         }
 
         /// <summary>
+        /// The node under the mouse: under Mono the tree's Click comes before its selection moves.
+        /// </summary>
+        private TreeNode clickedNode(EventArgs e)
+        {
+            MouseEventArgs me = e as MouseEventArgs;
+            return me == null ? searchTree1.TreeView.SelectedNode : searchTree1.TreeView.GetNodeAt(me.Location);
+        }
+
+        /// <summary>
         /// 新建以key命名的数据页，其TextListView接收以key广播的数据
         /// </summary>
         private TextListView addPage(string key, DataProcessWorker.ProcessDataHandler handler, byte[] data)
@@ -178,6 +190,20 @@ namespace MM4RomEdit
             tabControl1.TabPages.Add(page);
             tabControl1.SelectedTab = page;
             return view;
+        }
+
+        /// <summary>
+        /// Under Mono a ListView filled while its page was hidden draws no column headers until
+        /// it is resized, so the view of a page is resized when the page is shown.
+        /// </summary>
+        private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            foreach (TextListView view in tabControl1.SelectedTab.Controls.OfType<TextListView>())
+            {
+                view.Dock = DockStyle.None;
+                view.Width--;
+                view.Dock = DockStyle.Fill;
+            }
         }
 
         private void showDataTable(string key)

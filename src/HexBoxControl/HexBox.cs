@@ -805,6 +805,11 @@ namespace HexBoxControl
                         c4 = _ASCIISelectedBackColor;
                     }
                   
+                    // Under Mono TextRenderer leaves the back colour unpainted, so it is filled first.
+                    using (SolidBrush b = new SolidBrush(c2))
+                    {
+                        g.FillRectangle(b, m_nArrHexLeftOffset[j] + this._LeftOffset, (i - _TopLineStartIndex + 1) * Font.Height, m_nCharWidth * 2, Font.Height);
+                    }
                     TextRenderer.DrawText(g, _ByteData[nIndex].ToString("X").PadLeft(2, '0'), Font, new Point(m_nArrHexLeftOffset[j] + this._LeftOffset, (i - _TopLineStartIndex + 1) * Font.Height), c1, c2);
                     //绘制字符 
                     string c = "";
@@ -834,6 +839,10 @@ namespace HexBoxControl
                         c = ((char)(_ByteData[nIndex] != 0x00 ? _ByteData[nIndex] : 0x2E)).ToString();
                     }
 
+                    using (SolidBrush b = new SolidBrush(c4))
+                    {
+                        g.FillRectangle(b, m_nArrAscLeftOffset[j] + this._LeftOffset, (i - _TopLineStartIndex + 1) * Font.Height, m_nCharWidth, Font.Height);
+                    }
                     TextRenderer.DrawText(g, c, Font, new Point(m_nArrAscLeftOffset[j] + this._LeftOffset, (i - _TopLineStartIndex + 1) * Font.Height), c3, c4);
                     nIndex++;
                     // The last row may hold fewer than 16 bytes. Returning here ends the whole

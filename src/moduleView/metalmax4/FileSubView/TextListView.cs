@@ -51,6 +51,11 @@ namespace MM4RomEdit.moduleView.metalmax4.FileSubView
             {
                 return;
             }
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new BroadCastService.ProgressChangeHandle(this.BroadCastService_ProgressChange), sender, e);
+                return;
+            }
             this.tsslInfo.Text = e.Msg;
             // Status-only messages, such as the final 100% message, carry no record, so only the
             // status text changes.
