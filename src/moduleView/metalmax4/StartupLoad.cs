@@ -28,6 +28,8 @@ namespace MM4RomEdit.moduleView.metalmax4
             createMessage(string.Format("正在初始化....", ""), ProcessStateEnum.NORMAL);
             string[] res = Directory.GetFiles(dirPath);
             loadXlsNamCsv(dirPath);
+            loadPriorityArrData(dirPath);
+            loadXlsArrCsv(dirPath);
             createMessage(string.Format("全部加载完毕.", ""), ProcessStateEnum.NORMAL);
 
 
@@ -41,7 +43,7 @@ namespace MM4RomEdit.moduleView.metalmax4
             string[] res = Directory.GetFiles(dirPath);
             foreach (string path in res)
             {
-                string fileName = path.Substring(path.LastIndexOf("\\") + 1);
+                string fileName = Path.GetFileName(path);
                 // This is a case-insensitive substring test, so any file with ".nam" anywhere in
                 // its name is loaded, whatever follows it.
                 if (fileName.ToLower().IndexOf(".nam") >= 0)
@@ -86,7 +88,7 @@ namespace MM4RomEdit.moduleView.metalmax4
             string[] res = Directory.GetFiles(dirPath);
             foreach (string path in res)
             {
-                string fileName = path.Substring(path.LastIndexOf("\\") + 1);
+                string fileName = Path.GetFileName(path);
                 if (fileName.ToLower().IndexOf("itemlist.arr") >= 0)
                 {
                     index++;
@@ -131,7 +133,7 @@ namespace MM4RomEdit.moduleView.metalmax4
             string[] res = Directory.GetFiles(dirPath);
             foreach (string path in res)
             {
-                string fileName = path.Substring(path.LastIndexOf("\\") + 1);
+                string fileName = Path.GetFileName(path);
                 // "itemlist.arr" is left out here because the part tables below read it back from
                 // the store to fill in names. It has to be loaded by its own pass first.
                 if (fileName.ToLower().IndexOf(".arr") >= 0 && fileName.ToLower().IndexOf("itemlist.arr") < 0)

@@ -69,7 +69,7 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
 
 
                 fs = new FileStream(filePath, FileMode.Create);
-                streamWriter = new StreamWriter(fs);
+                streamWriter = new StreamWriter(fs) { NewLine = "\r\n" };
                 // WriteLine adds a trailing line break after the content. StreamWriter(Stream)
                 // writes UTF-8 with no byte order mark.
                 streamWriter.WriteLine(content);

@@ -134,7 +134,7 @@ namespace MM4RomEdit.moduleView.metalmax4.FileSubView
             //设置文件类型
             sfd.Filter = " csv files(*.csv)|*.csv";
             //设置默认文件名
-            string fileName = key;
+            string fileName = key + ".csv";
             sfd.FileName = fileName;
             //保存对话框是否记忆上次打开的目录
             sfd.RestoreDirectory = true;
