@@ -38,6 +38,35 @@ namespace RomTableViewer.Tests
         }
 
         /// <summary>
+        /// Answers Mono's file dialog with the path made from the name that it proposes, and
+        /// closes the message box that follows.
+        /// </summary>
+        internal static System.Windows.Forms.Timer answerDialogs(Func<string, string> pathFor, List<string> proposed)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (form.GetType().Name == "MessageBoxForm")
+                    {
+                        form.Close();
+                    }
+                    else if (form.GetType().Name == "DialogForm")
+                    {
+                        object dialog = field<object>(form, "owner");
+                        ComboBox fileName = (ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                        proposed.Add(fileName.Text);
+                        fileName.Text = pathFor(fileName.Text);
+                        ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary>
         /// Shows the main window as Program does and waits for its start-up load to end.
         /// </summary>
         static MainForm showMainForm()
@@ -116,6 +145,25 @@ namespace RomTableViewer.Tests
                 raise(tree, "OnClick");
                 Assert.Equal(new byte[] { 3, 4 }, field<HexBox>(form, "hexBox1").ByteData);
             }
+        }
+
+        [Fact]
+        public void charsetFileBecomesTheHexViewsCodeTable()
+        {
+            string charset = Path.GetTempFileName();
+            File.WriteAllText(charset, "中文\nA\n");
+            using (MainForm form = showMainForm())
+            using (answerDialogs(name => charset, new List<string>()))
+            {
+                form.GetType().GetMethod("tsmiLoadCodeTable_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+                HexBox hexBox = field<HexBox>(form, "hexBox1");
+                Assert.Equal(1, hexBox.CodeTableType);
+                Assert.Equal(new[] { 0x41, 0x4E2D, 0x6587 }, hexBox.CodeTable.Keys.OrderBy(k => k));
+                Assert.Equal("文", hexBox.CodeTable[0x6587]);
+                field<ToolStripMenuItem>(form, "tsmiReverseCode").PerformClick();
+                Assert.True(hexBox.ReverseCode);
+            }
+            File.Delete(charset);
         }
     }
 }

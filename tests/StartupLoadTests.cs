@@ -103,35 +103,6 @@ namespace RomTableViewer.Tests
             Assert.Equal(4, messages.Count(m => m.Code == ProcessStateEnum.SUCCESS));
         }
 
-        /// <summary>
-        /// Answers Mono's save dialog with the name that it proposes, in namdatabase/, and closes
-        /// the message box that follows.
-        /// </summary>
-        static Timer answerDialogs(List<string> proposed)
-        {
-            Timer timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
-                {
-                    if (form.GetType().Name == "MessageBoxForm")
-                    {
-                        form.Close();
-                    }
-                    else if (form.GetType().Name == "DialogForm")
-                    {
-                        object dialog = form.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                        ComboBox fileName = (ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
-                        proposed.Add(fileName.Text);
-                        fileName.Text = Path.Combine(dbDir, fileName.Text);
-                        ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).PerformClick();
-                    }
-                }
-            };
-            timer.Start();
-            return timer;
-        }
-
         static string describe(XlsNam nam)
         {
             return string.Join("|", nam.Text, nam.Offset, nam.CurrentLength, nam.MaxLength, BitConverter.ToString(nam.Data.ToArray()));
@@ -148,7 +119,7 @@ namespace RomTableViewer.Tests
             DataBaseService.addData("roundtrip.nam", null);
             written.Add(Path.Combine(dbDir, "roundtrip.nam.csv"));
             List<string> proposed = new List<string>();
-            using (answerDialogs(proposed))
+            using (MainFormTests.answerDialogs(name => Path.Combine(dbDir, name), proposed))
             {
                 typeof(TextListView).GetMethod("tsmiExportCsv_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { null, EventArgs.Empty });
             }
