@@ -89,6 +89,30 @@ namespace RomTableViewer.Tests
             return dir;
         }
 
+        static void press(HexBox hexBox, int x, int y)
+        {
+            foreach (string method in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" })
+            {
+                typeof(HexBox).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(hexBox, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+            }
+        }
+
+        [Fact]
+        public void hexViewSelectsTheByteUnderTheMouseAfterScrolling()
+        {
+            HexBox hexBox = new HexBox();
+            int[] cells = field<int[]>(hexBox, "m_nArrHexLeftOffset");
+            int firstRow = hexBox.Font.Height + 2;
+            hexBox.ByteData = new byte[4096];
+            hexBox.LeftOffset = -field<int>(hexBox, "m_nLeftLineOffset");
+            press(hexBox, cells[5] + 1 + hexBox.LeftOffset, firstRow);
+            Assert.Equal(5, hexBox.SelectedDataIndex);
+            hexBox.TopLineStartIndex = 200;
+            hexBox.ByteData = new byte[20];
+            press(hexBox, cells[3] + 1 + hexBox.LeftOffset, firstRow);
+            Assert.Equal(3, hexBox.SelectedDataIndex);
+        }
+
         [Fact]
         public void folderTreeFindsAFileByTypingAndAClickShowsItsBytes()
         {

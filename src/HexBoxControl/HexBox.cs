@@ -118,8 +118,9 @@ namespace HexBoxControl
                     m_nLineCount = (int)Math.Ceiling(value.Length / 16d);//16字节一行                    
                 }
                 _ByteData = value;
-                // A new data source resets the highlight and the selection to index 0, so that old
-                // indexes cannot point past the new array.
+                // A new data source resets the top line, the highlight and the selection to index 0,
+                // so that old indexes cannot point past the new array.
+                _TopLineStartIndex = 0;
                 _SelectedDataIndex = 0;
                 _SelectionStartIndex = 0;
                 _SelectionEndIndex = 0;
@@ -933,8 +934,8 @@ namespace HexBoxControl
         protected virtual int GetSelectedDataIndex()
         {
             // The mouse X value is moved onto canvas coordinates using the horizontal scroll
-            // offset.
-            Point pt = new Point(m_ptCurrent.X + _LeftOffset, m_ptCurrent.Y);         
+            // offset: the canvas is drawn at X + LeftOffset, so the offset is taken back off.
+            Point pt = new Point(m_ptCurrent.X - _LeftOffset, m_ptCurrent.Y);         
             if (_ByteData == null)
             {
                 return -1;
