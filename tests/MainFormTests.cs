@@ -175,7 +175,7 @@ namespace RomTableViewer.Tests
         public void charsetFileBecomesTheHexViewsCodeTable()
         {
             string charset = Path.GetTempFileName();
-            File.WriteAllText(charset, "中文\nA\n");
+            File.WriteAllText(charset, "中文\nA\n文\n");
             using (MainForm form = showMainForm())
             using (answerDialogs(name => charset, new List<string>()))
             {

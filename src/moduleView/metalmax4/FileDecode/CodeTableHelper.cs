@@ -14,7 +14,8 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
             var txtCharList = loadcharsetTxtFile(charsetTxtFile);
             foreach (string item in txtCharList)
             {
-                charList.Add(String2Unicode(item), item);
+                // A character that the file holds more than once keeps one entry.
+                charList[String2Unicode(item)] = item;
                 Unicode2String(String2Unicode(item));
             }
 
