@@ -90,13 +90,13 @@ namespace RomTableViewer.Tests
             dog.Data.AddRange(new byte[] { 0xE9, 0x87, 0x8E });
             writeCsv("ene_monster.nam.csv", dog);
             writeCsv("itemlist.arr.csv", DecoderTests.item(11, 0x40, "底盘甲"), DecoderTests.item(1, 0x10, "小刀"));
-            writeCsv("chassis.arr.csv", new XlsChassis { Name = "x" });
+            writeCsv("chassis.arr.csv", new XlsChassis { Name = "x" }, new XlsChassis { SeqNo = 1, Name = "x" });
             writeCsv("ene_monster.arr.csv", new XlsMonster { NameOffsetAddr = 0x24, Name = "x" });
             write("engine.arr.csv", "序号,SeqNo\r0,zz");
             List<AbstractDataProcess.ProgressHandleArgs> messages = runStartup();
             Assert.Equal(new byte[] { 0xE9, 0x87, 0x8E }, ((List<XlsNam>)DataBaseService.getData("ene_monster.nam"))[0].Data);
             Assert.Equal(new[] { "底盘甲", "小刀" }, ((List<XlsItemList>)DataBaseService.getData("itemlist.arr")).Select(x => x.Name));
-            Assert.Equal("底盘甲", ((List<XlsChassis>)DataBaseService.getData("chassis.arr"))[0].Name);
+            Assert.Equal(new[] { "底盘甲", "" }, ((List<XlsChassis>)DataBaseService.getData("chassis.arr")).Select(x => x.Name));
             Assert.Equal("野狗", ((List<XlsMonster>)DataBaseService.getData("ene_monster.arr"))[0].Name);
             Assert.Null(DataBaseService.getData("engine.arr"));
             Assert.Single(messages, m => m.Code == ProcessStateEnum.FAILED && m.Msg.StartsWith("加载失败"));

@@ -67,13 +67,13 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
 				if (dbItemList != null)
 				{
 					List<XlsItemList> namelist = dbItemList.Where(x => x.TypeId == 13).OrderBy(x => x.Offset).ToList();
-					if (namelist.Any())
+					if (j < namelist.Count)
 					{
 						source.Name = namelist[j].Name;
 					}
 				}
 				// The name is read from the item of type 13 at the same position j, ordered by
-				// offset.
+				// offset; a record past the end of that list keeps an empty name.
 				j++;
 				BroadCastService.createMessage(string.Format("已完成:{0}%", i * 100 / datas.Length), ProcessStateEnum.NORMAL, source, key);
 			}

@@ -59,9 +59,10 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
                     if (itemList !=null)
                     {
                         // Names come from items with TypeId 14 to 19, sorted by offset; the weapon
-                        // record numbered n takes the nth of them.
+                        // record numbered n takes the nth of them, and one past their end keeps an
+                        // empty name.
                         List<XlsItemList> arr = itemList.Where(x => x.TypeId >= 14 && x.TypeId < 20).OrderBy(x=>x.Offset).ToList();
-                        if (arr.Any())
+                        if (seqNo < arr.Count)
                         {
                             item.Name = arr[seqNo].Name;
                         }

@@ -64,10 +64,11 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
 				{
 					//物品表中，该车辆底盘名称记录在数据表中的次序正好是j
 					List<XlsItemList> namelist = dbItemList.Where(x => x.TypeId == 11).OrderBy(x => x.Offset).ToList();
-					if (namelist.Any())
+					if (j < namelist.Count)
 					{
 						// The j-th item of type 11, ordered by offset, names the j-th chassis;
-						// this relies on both tables keeping the same order and count.
+						// this relies on both tables keeping the same order, and a chassis past the end
+						// of that list keeps an empty name.
 						source.Name = namelist[j].Name + "[" + source.TypeName + "]";
 					}
 				}

@@ -43,7 +43,7 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
 				if (dbItemList != null)
 				{
 					List<XlsItemList> namelist = dbItemList.Where(x => x.TypeId == 12).OrderBy(x => x.Offset).ToList();
-					if (namelist.Any())
+					if (j < namelist.Count)
 					{
 						source.Name = namelist[j].Name;
 						// The star count shown for update limit 2 is taken from the next engine

@@ -48,11 +48,11 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
                 if (itemList!= null)
                 {
                     // Record n takes the name of the n-th item with TypeId 2..6, ordered by
-                    // Offset. The item list must hold at least as many of these as there are
-                    // records, or the index throws. The list is rebuilt for every record.
+                    // Offset. A record past the end of that list keeps an empty name. The list is
+                    // rebuilt for every record.
                     List<XlsItemList> bouguList = itemList.Where(x => x.TypeId >= 2 && x.TypeId <= 6).OrderBy(x => x.Offset).ToList();
                    
-                    if (bouguList.Any())
+                    if (arrIndex < bouguList.Count)
                     {
                        
                         obj.Name = bouguList[arrIndex].Name;

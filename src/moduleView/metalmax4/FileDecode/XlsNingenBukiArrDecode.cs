@@ -45,7 +45,7 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
                 {
                     List<XlsItemList> bukiList = itemList.Where(x => x.TypeId == 1).OrderBy(x => x.Offset).ToList();
                    
-                    if (bukiList.Any())
+                    if (arrIndex < bukiList.Count)
                     {
                         obj.Name = bukiList[arrIndex].Name;
                       
