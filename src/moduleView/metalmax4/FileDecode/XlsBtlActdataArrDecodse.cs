@@ -46,9 +46,9 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
                     item.WordsOffAdr = datas[offset + 9] * 256 + datas[offset + 8];
 
                     // The first message whose offset matches is used; "unknown" is shown when none
-                    // matches.
-                    var xlsNam = msgList.FirstOrDefault(x => x.Offset == item.NameOffAddr);
-                    var xlsWordInfo = msgList.FirstOrDefault(x => x.Offset == item.WordsOffAdr);
+                    // matches or no message table is loaded yet.
+                    var xlsNam = msgList == null ? null : msgList.FirstOrDefault(x => x.Offset == item.NameOffAddr);
+                    var xlsWordInfo = msgList == null ? null : msgList.FirstOrDefault(x => x.Offset == item.WordsOffAdr);
                     item.Name = xlsNam == null ? "unknown" : xlsNam.Text;
                     item.Words = xlsWordInfo == null ? "unknown" : xlsWordInfo.Text;
 

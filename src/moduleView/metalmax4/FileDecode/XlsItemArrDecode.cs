@@ -80,8 +80,9 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
 						break;
 				}
 
-				// Names are matched by offset in the name table; a missing entry gives "unknown".
-				XlsNam itemName = itemNames.FirstOrDefault(x => x.Offset == source.NameOffsetAddr);
+				// Names are matched by offset in the name table; a missing entry, or no name table
+				// loaded yet, gives "unknown".
+				XlsNam itemName = itemNames == null ? null : itemNames.FirstOrDefault(x => x.Offset == source.NameOffsetAddr);
 				source.Name = itemName == null ? "unknown" : itemName.Text;
 				//原始二进制数据
 				for (int m = 0; m < 12; m++)
