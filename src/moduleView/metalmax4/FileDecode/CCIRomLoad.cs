@@ -12,9 +12,9 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
         {
             BroadCastService.createMessage(string.Format("开始加载rom文件:{0}", filePath), ProcessStateEnum.NORMAL, null, filePath);
             byte[] datas = null;
-            // The whole image is read into memory. ReadWrite access means the file must be
-            // writable, even though it is only read here.
-            using (System.IO.FileStream fs = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.Read))
+            // The whole image is read into memory. It is opened for reading only, so a read-only
+            // image loads too.
+            using (System.IO.FileStream fs = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
             {
                 datas = new byte[fs.Length];
                 fs.Read(datas, 0, datas.Length);
