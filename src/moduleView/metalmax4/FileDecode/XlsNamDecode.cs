@@ -99,8 +99,7 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
                 objNam.CurrentLength = currentLength;
                 objNam.MaxLength = namBytes.Count-1;
                 objNam.Text = builder.ToString();
-                objNam.Offset = offset - objNam.MaxLength;
-                namBytes.RemoveAt(namBytes.Count - 1);
+                objNam.Offset = offset - namBytes.Count;
                 objNam.Data.AddRange(namBytes);
             }
 
