@@ -95,9 +95,18 @@ namespace MM4RomEdit
             {
                 return;
             }
-            foreach (string key in tableKeys.Where(k => !tabControl1.TabPages.ContainsKey(k)))
+            foreach (string key in tableKeys)
             {
-                addPage(key, null, null);
+                // A page kept from an earlier ROM has no decoder of its own, so ReLoadData only
+                // empties it and the new ROM's rows are not added to the old ones.
+                if (tabControl1.TabPages.ContainsKey(key))
+                {
+                    ((TextListView)tabControl1.TabPages[key].Controls[0]).ReLoadData();
+                }
+                else
+                {
+                    addPage(key, null, null);
+                }
             }
             romPath = ofd.FileName;
             DataProcessWorker.run(romPath, CCIRomLoad.loadData);

@@ -172,6 +172,27 @@ namespace RomTableViewer.Tests
         }
 
         [Fact]
+        public void romOpenedTwiceFillsEachTablePageOnce()
+        {
+            string rom = Path.GetTempFileName();
+            File.WriteAllBytes(rom, new byte[10 + 12 * 2]);
+            DecoderTests.writeSettings("[itemlist]\ndata_offset=0\ndata_length=22\n");
+            using (MainForm form = showMainForm())
+            using (answerDialogs(name => rom, new List<string>()))
+            {
+                ListBox log = field<ListBox>(form, "lstLog");
+                for (int run = 1; run <= 2; run++)
+                {
+                    form.GetType().GetMethod("tsmiOpenRom_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+                    pumpUntil(() => log.Items.Cast<string>().Count(s => s.Contains("rom加载完毕")) == run);
+                }
+                TabPage items = field<TabControl>(form, "tabControl1").TabPages[ConstanDef.ArrFileKey_itemlist];
+                Assert.Equal(new[] { "0", "1" }, field<ListView>(items.Controls[0], "listView1").Items.Cast<ListViewItem>().Select(i => i.Text));
+            }
+            File.Delete(rom);
+        }
+
+        [Fact]
         public void charsetFileBecomesTheHexViewsCodeTable()
         {
             string charset = Path.GetTempFileName();

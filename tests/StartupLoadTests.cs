@@ -112,9 +112,18 @@ namespace RomTableViewer.Tests
         public void tablePageExportedToCsvLoadsBackAtTheNextStart()
         {
             byte[] bytes = { 0x00, 0x41, 0x2C, 0x42, 0x00, 0x00, 0xE4, 0xB8, 0xAD, 0x00 };
+            TextListView closed = new TextListView(XlsNamDecode.loadData, bytes, "roundtrip.nam");
+            closed.Show();
+            closed.Close();
             TextListView view = new TextListView(XlsNamDecode.loadData, bytes, "roundtrip.nam");
-            view.ReLoadData();
-            MainFormTests.pumpUntil(() => DataBaseService.getData("roundtrip.nam") != null);
+            // A second run replaces the rows of the first.
+            for (int run = 0; run < 2; run++)
+            {
+                DataBaseService.addData("roundtrip.nam", null);
+                view.ReLoadData();
+                MainFormTests.pumpUntil(() => DataBaseService.getData("roundtrip.nam") != null);
+            }
+            Assert.Empty(MainFormTests.field<ListView>(closed, "listView1").Items);
             List<XlsNam> decoded = (List<XlsNam>)DataBaseService.getData("roundtrip.nam");
             DataBaseService.addData("roundtrip.nam", null);
             written.Add(Path.Combine(dbDir, "roundtrip.nam.csv"));

@@ -35,12 +35,15 @@ namespace MM4RomEdit.moduleView.metalmax4.FileSubView
             // Every broadcast reaches this handler; the key check below keeps only messages for
             // this window.
             BroadCastService.ProgressChange += new BroadCastService.ProgressChangeHandle(this.BroadCastService_ProgressChange);
+            // The event is static, so a disposed window takes its handler off again.
+            this.Disposed += (s, e) => BroadCastService.ProgressChange -= this.BroadCastService_ProgressChange;
         }
 
         public void ReLoadData()
         {
             // Runs the decoder for this key. Rows arrive one by one through ProgressChange, not
-            // through a return value.
+            // through a return value. The rows of an earlier run are cleared first.
+            this.listView1.Items.Clear();
             DataProcessWorker.run(key, data, processHandler);
         }
 
