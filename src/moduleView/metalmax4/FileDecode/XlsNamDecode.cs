@@ -65,8 +65,8 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
                     // Middle 8 bits of the code point: 6 payload bits of byte 2 and the top 2
                     // payload bits of byte 3. E4 B8 AD gives 4, then (0x38*4 + 2) = 0xE2, then D,
                     // which is U+4E2D.
-                    int iiii = (datas[findex + 1] - 0x80) * 4 + HexHelper.GetByteHigh(datas[findex + 2]) - 8;
-                    hexBuilder.Append(string.Format("{0:X2}", iiii)).Append(string.Format("{0:X}", HexHelper.GetByteLow(datas[findex + 2])));
+                    int middleBits = (datas[findex + 1] - 0x80) * 4 + HexHelper.GetByteHigh(datas[findex + 2]) - 8;
+                    hexBuilder.Append(string.Format("{0:X2}", middleBits)).Append(string.Format("{0:X}", HexHelper.GetByteLow(datas[findex + 2])));
                     
                     builder.Append(CodeTableHelper.Unicode2String(hexBuilder.ToString()).Replace("\\", ""));
 
