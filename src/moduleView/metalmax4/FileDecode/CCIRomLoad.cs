@@ -44,16 +44,16 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
                 BroadCastService.createMessage(string.Format("加载{0}数据...", remarkInfo), ProcessStateEnum.NORMAL, null, broadcastKey);
                 // data_length and data_offset are hex strings in the config section; for example
                 // "1A0" gives 416 bytes.
-                byte[] itemListData = new byte[Convert.ToInt32(DataBaseService.getOffsetConfigSection(configSectionName)["data_length"].StringValue, 16)];
-                var itemlist_offset = Convert.ToInt32(Convert.ToInt32(DataBaseService.getOffsetConfigSection(configSectionName)["data_offset"].StringValue, 16));
+                byte[] tableData = new byte[Convert.ToInt32(DataBaseService.getOffsetConfigSection(configSectionName)["data_length"].StringValue, 16)];
+                var tableOffset = Convert.ToInt32(DataBaseService.getOffsetConfigSection(configSectionName)["data_offset"].StringValue, 16);
                 // BlockCopy throws if the range runs past the image. The catch below turns that,
                 // or any decoder error, into a FAILED message, and the remaining tables still
                 // load.
-                Buffer.BlockCopy(fileBytes, itemlist_offset, itemListData, 0, itemListData.Length);
-                object itemlist = processHandler(itemListData, configSectionName);
+                Buffer.BlockCopy(fileBytes, tableOffset, tableData, 0, tableData.Length);
+                object table = processHandler(tableData, configSectionName);
                 // The decoder's result is expected to be an IList so its count can be reported.
-                BroadCastService.createMessage(string.Format("加载{0}数据完毕,total:{1}", remarkInfo, (itemlist as System.Collections.IList).Count), ProcessStateEnum.SUCCESS, null, broadcastKey);
-                return itemlist;
+                BroadCastService.createMessage(string.Format("加载{0}数据完毕,total:{1}", remarkInfo, (table as System.Collections.IList).Count), ProcessStateEnum.SUCCESS, null, broadcastKey);
+                return table;
             }
             catch (Exception e)
             {
