@@ -22,16 +22,16 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
             BroadCastService.createMessage(string.Format("载入bin数据完毕,total:{0} Bytes,src:{1}", datas.Length, filePath), ProcessStateEnum.SUCCESS, null, filePath);
 			// Order matters: the car weapon decoder reads the data stored under "itemlist", so
 			// that table is loaded before carwepon.
-			loadDataRun(datas, "itemlist", "道具属性", filePath, XlsItemArrDecode.loadData);
-            loadDataRun(datas, "btl_actdata", "战斗动作", filePath, XlsBtlActdataArrDecodse.loadData);
-            loadDataRun(datas, "carinit", "战车初始数据", filePath, XlsCarInitArrDecode.loadData);
-            loadDataRun(datas, "carwepon", "战车武器", filePath, XlsCarWeponArrDecode.loadData);
-            loadDataRun(datas, "chassis", "底盘", filePath, XlsChassisArrDecode.loadData);
-            loadDataRun(datas, "cunit", "C装置", filePath, XlsCUnitArrDecode.loadData);
-            loadDataRun(datas, "engine", "引擎", filePath, XlsEnginArrDecode.loadData);
-            loadDataRun(datas, "monster", "怪物", filePath, XlsMonsterArrDecode.loadData);
-            loadDataRun(datas, "human_wepon", "人类武器", filePath, XlsNingenBukiArrDecode.loadData);
-            loadDataRun(datas, "human_armors", "人类防具", filePath, XlsNingenBouguArrDecode.loadData);
+			loadDataRun(datas, ConstanDef.ArrFileKey_itemlist, "道具属性", filePath, XlsItemArrDecode.loadData);
+            loadDataRun(datas, ConstanDef.ArrFileKey_btl_actdata, "战斗动作", filePath, XlsBtlActdataArrDecodse.loadData);
+            loadDataRun(datas, ConstanDef.ArrFileKey_carinit, "战车初始数据", filePath, XlsCarInitArrDecode.loadData);
+            loadDataRun(datas, ConstanDef.ArrFileKey_carwepon, "战车武器", filePath, XlsCarWeponArrDecode.loadData);
+            loadDataRun(datas, ConstanDef.ArrFileKey_chassis, "底盘", filePath, XlsChassisArrDecode.loadData);
+            loadDataRun(datas, ConstanDef.ArrFileKey_cunit, "C装置", filePath, XlsCUnitArrDecode.loadData);
+            loadDataRun(datas, ConstanDef.ArrFileKey_engine, "引擎", filePath, XlsEnginArrDecode.loadData);
+            loadDataRun(datas, ConstanDef.ArrFileKey_monster, "怪物", filePath, XlsMonsterArrDecode.loadData);
+            loadDataRun(datas, ConstanDef.ArrFileKey_Human_Wepon, "人类武器", filePath, XlsNingenBukiArrDecode.loadData);
+            loadDataRun(datas, ConstanDef.ArrFileKey_Human_Armors, "人类防具", filePath, XlsNingenBouguArrDecode.loadData);
             BroadCastService.createMessage(string.Format("rom加载完毕."), ProcessStateEnum.SUCCESS, null, filePath, true);
             // Decoded tables reach the UI through broadcast messages and DataBaseService, so this
             // always returns null.

@@ -11,7 +11,7 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
         public static List<model.XlsCarWepon> loadData(byte[] datas, string key)
         {
             // This is null when "itemlist" has not been stored, and names then stay empty.
-            var itemList = DataBaseService.getData("itemlist") as List<XlsItemList>;
+            var itemList = DataBaseService.getData(ConstanDef.ArrFileKey_itemlist) as List<XlsItemList>;
 
             List<XlsCarWepon> xlsItemArr = new List<model.XlsCarWepon>();
             int blockLen = 24;

@@ -17,7 +17,7 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
 		public static List<XlsChassis> loadData(byte[] datas, string key)
 		{
 			//先搜索相关资源
-			List<XlsItemList> dbItemList = DataBaseService.getData("itemlist") as List<XlsItemList>;
+			List<XlsItemList> dbItemList = DataBaseService.getData(ConstanDef.ArrFileKey_itemlist) as List<XlsItemList>;
 			List<XlsChassis> list = new List<XlsChassis>();
 			int j = 0;
 			int i = 0;

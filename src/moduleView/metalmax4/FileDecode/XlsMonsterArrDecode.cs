@@ -17,7 +17,7 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
 		public static List<XlsMonster> loadData(byte[] datas, string key)
 		{
 			//先搜索相关资源
-			List<XlsItemList> dbItemList = DataBaseService.getData("itemlist") as List<XlsItemList>;
+			List<XlsItemList> dbItemList = DataBaseService.getData(ConstanDef.ArrFileKey_itemlist) as List<XlsItemList>;
 			List<XlsNam> nameList = DataBaseService.getData("ene_monster.nam") as List<XlsNam>;
 			List<XlsMonster> list = new List<XlsMonster>();
 			int i = 0;

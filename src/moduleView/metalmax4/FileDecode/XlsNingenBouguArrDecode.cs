@@ -14,7 +14,7 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
         /// </summary>
         public static List<XlsNingenBougu> loadData(byte[] datas, string key)
         {
-            List<XlsItemList> itemList = DataBaseService.getData("itemlist") as List<XlsItemList>;
+            List<XlsItemList> itemList = DataBaseService.getData(ConstanDef.ArrFileKey_itemlist) as List<XlsItemList>;
             List<XlsNingenBougu> objList = new List<XlsNingenBougu>();
             int arrIndex = 0;
             for (int i = 0; i < datas.Length; )

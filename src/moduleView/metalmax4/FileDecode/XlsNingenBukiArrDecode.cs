@@ -15,7 +15,7 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
         /// </summary>
         public static List<XlsNingenBuki> loadData(byte[] datas, string key)
         {
-            List<XlsItemList> itemList = DataBaseService.getData("itemlist") as List<XlsItemList>;
+            List<XlsItemList> itemList = DataBaseService.getData(ConstanDef.ArrFileKey_itemlist) as List<XlsItemList>;
             List<XlsNingenBuki> objList = new List<XlsNingenBuki>();
             int arrIndex = 0;
             for (int i = 0; i < datas.Length; )
