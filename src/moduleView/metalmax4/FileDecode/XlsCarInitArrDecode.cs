@@ -34,8 +34,8 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
 				source.NameOffAddr = datas[i + 1] * 256 + datas[i];
 				// Names are matched by their byte offset in the name table, not by position; no
 				// match, or no name table loaded yet, gives "unknown".
-				XlsNam by = nameList == null ? null : nameList.FirstOrDefault(x => x.Offset == source.NameOffAddr);
-				source.Name = by == null ? "unknown" : by.Text;
+				XlsNam nam = nameList == null ? null : nameList.FirstOrDefault(x => x.Offset == source.NameOffAddr);
+				source.Name = nam == null ? "unknown" : nam.Text;
 				source.ChassisIdx = datas[i + 3] * 256 + datas[i + 2];
 				source.CunitIdx = datas[i + 5] * 256 + datas[i + 4];
 				source.EnginIdx = datas[i + 7] * 256 + datas[i + 6];

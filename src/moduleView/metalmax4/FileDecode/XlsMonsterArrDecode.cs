@@ -35,10 +35,10 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
 				// Without a loaded name table every monster is named "unknown".
 				if (nameList != null)
 				{
-					XlsNam by = nameList.FirstOrDefault(x => x.Offset == source.NameOffsetAddr);
-					if (by != null)
+					XlsNam nam = nameList.FirstOrDefault(x => x.Offset == source.NameOffsetAddr);
+					if (nam != null)
 					{
-						source.Name = by.Text;
+						source.Name = nam.Text;
 					}
 				}
 				source.Appearance = datas[i + 3] * 256 + datas[i + 2];
