@@ -65,7 +65,7 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
 				j++;
 				BroadCastService.createMessage(string.Format("已完成:{0}%", i * 100 / datas.Length), ProcessStateEnum.NORMAL, source, key);
 			}
-			BroadCastService.createMessage(string.Format("已完成:100%", new object[0]), ProcessStateEnum.NORMAL, null, key, true);
+			BroadCastService.createMessage(string.Format("已完成:100%"), ProcessStateEnum.NORMAL, null, key, true);
 			DataBaseService.addData(key, list);
 			return list;
 		}

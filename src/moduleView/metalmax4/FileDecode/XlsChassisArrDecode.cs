@@ -86,7 +86,7 @@ namespace MM4RomEdit.moduleView.metalmax4.FileDecode
 				BroadCastService.createMessage(string.Format("已完成:{0}%", i * 100 / datas.Length), ProcessStateEnum.NORMAL, source, key);
 			}
 			// The final message with the completion flag is sent even when no record was read.
-			BroadCastService.createMessage(string.Format("已完成:100%", new object[0]), ProcessStateEnum.NORMAL, null, key, true);
+			BroadCastService.createMessage(string.Format("已完成:100%"), ProcessStateEnum.NORMAL, null, key, true);
 			DataBaseService.addData(key, list);
 			return list;
 		}
