@@ -341,11 +341,11 @@ namespace MM4RomEdit.moduleView.metalmax4
                             // items sit at offsets 0x200, 0x100 and 0x180, SeqNo 0 takes the name
                             // at 0x100 and SeqNo 1 the name at 0x180. A SeqNo at or beyond the
                             // count keeps an empty Name.
-                            List<XlsItemList> xlsItemLists1 = xlsItemLists.Where(x => x.TypeId == 13).OrderBy(x => x.Offset).ToList();
+                            List<XlsItemList> namelist = xlsItemLists.Where(x => x.TypeId == 13).OrderBy(x => x.Offset).ToList();
                             // If the item table holds no item of this type, Name stays "" rather
                             // than throwing.
-                            if (xlsCUnit.SeqNo < xlsItemLists1.Count)
-                                xlsCUnit.Name = xlsItemLists1[xlsCUnit.SeqNo].Name;
+                            if (xlsCUnit.SeqNo < namelist.Count)
+                                xlsCUnit.Name = namelist[xlsCUnit.SeqNo].Name;
                         }
                         foreach (string b in arr[cIndex["Data"]].Split(' '))
                         {
@@ -396,15 +396,15 @@ namespace MM4RomEdit.moduleView.metalmax4
                         {
                             // This is the same positional naming as for type 13, but over type 12
                             // items sorted by Offset.
-                            List<XlsItemList> xlsItemLists1 = xlsItemLists.Where(x => x.TypeId == 12).OrderBy(x => x.Offset).ToList();
-                            if (xlsEngine.SeqNo < xlsItemLists1.Count)
+                            List<XlsItemList> namelist = xlsItemLists.Where(x => x.TypeId == 12).OrderBy(x => x.Offset).ToList();
+                            if (xlsEngine.SeqNo < namelist.Count)
                             {
-                                xlsEngine.Name = xlsItemLists1[xlsEngine.SeqNo].Name;
-                                if (xlsEngine.SeqNo + 1 < xlsItemLists1.Count)
+                                xlsEngine.Name = namelist[xlsEngine.SeqNo].Name;
+                                if (xlsEngine.SeqNo + 1 < namelist.Count)
                                 {
                                     try
                                     {
-                                        Convert.ToInt32(xlsItemLists1[i + 1].StarGet);
+                                        Convert.ToInt32(namelist[i + 1].StarGet);
                                     }
                                     catch (Exception ee)
                                     {
@@ -475,9 +475,9 @@ namespace MM4RomEdit.moduleView.metalmax4
                         {
                             // Types 14 through 19 are pooled into one list before sorting, so
                             // SeqNo counts across all six types together, ordered only by Offset.
-                            List<XlsItemList> xlsItemLists1 = xlsItemLists.Where(x => x.TypeId >= 14 && x.TypeId < 20).OrderBy(x => x.Offset).ToList();
-                            if (xlsCarWepon.SeqNo < xlsItemLists1.Count)
-                                xlsCarWepon.Name = xlsItemLists1[xlsCarWepon.SeqNo].Name;
+                            List<XlsItemList> namelist = xlsItemLists.Where(x => x.TypeId >= 14 && x.TypeId < 20).OrderBy(x => x.Offset).ToList();
+                            if (xlsCarWepon.SeqNo < namelist.Count)
+                                xlsCarWepon.Name = namelist[xlsCarWepon.SeqNo].Name;
                         }
                         foreach (string b in arr[cIndex["Data"]].Split(' '))
                         {
@@ -546,9 +546,9 @@ namespace MM4RomEdit.moduleView.metalmax4
                         {
                             // This is positional naming over type 11 items sorted by Offset, with
                             // the same out-of-range rule as the other part tables.
-                            List<XlsItemList> xlsItemLists1 = xlsItemLists.Where(x => x.TypeId == 11).OrderBy(x => x.Offset).ToList();
-                            if (xlsChassis.SeqNo < xlsItemLists1.Count)
-                                xlsChassis.Name = xlsItemLists1[xlsChassis.SeqNo].Name;
+                            List<XlsItemList> namelist = xlsItemLists.Where(x => x.TypeId == 11).OrderBy(x => x.Offset).ToList();
+                            if (xlsChassis.SeqNo < namelist.Count)
+                                xlsChassis.Name = namelist[xlsChassis.SeqNo].Name;
                         }
                         foreach (string b in arr[cIndex["Data"]].Split(' '))
                         {
