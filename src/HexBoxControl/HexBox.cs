@@ -551,7 +551,7 @@ namespace HexBoxControl
             // One row is taken off for the header line. When the control grows, the top line is
             // moved back by the same number of rows, so the end of the data stays filled instead
             // of leaving blank rows.
-            m_nLinesForDraw = (int)Math.Ceiling((double)Height / (double)Font.Height) - 1;//可绘制行数
+            m_nLinesForDraw = (int)Math.Ceiling((double)Height / Font.Height) - 1;//可绘制行数
             if (m_nLinesForDraw - n > 0)
             {
                 _TopLineStartIndex -= m_nLinesForDraw - n; ;
@@ -725,7 +725,7 @@ namespace HexBoxControl
                 // Measuring a long run of characters and dividing by its length averages out the
                 // padding that TextRenderer adds, which gives a steadier per-character width.
                 string str="BBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBBB";
-                m_nLinesForDraw = (int)Math.Ceiling((double)(Height - _ScrollWidth) / (double)Font.Height) - 1;//可绘制行数
+                m_nLinesForDraw = (int)Math.Ceiling((double)(Height - _ScrollWidth) / Font.Height) - 1;//可绘制行数
                 m_nCharWidth = TextRenderer.MeasureText(str, Font).Width / str.Length;
                 // Ten character widths hold the eight-digit address plus two spaces of padding.
                 m_nLeftLineOffset = m_nCharWidth * 10;

@@ -144,7 +144,7 @@ namespace MM4RomEdit.moduleView.metalmax4.FileSubView
             //点了保存按钮进入
             if (sfd.ShowDialog() == DialogResult.OK)
             {
-                string localFilePath = sfd.FileName.ToString();
+                string localFilePath = sfd.FileName;
                 StringBuilder sb = new StringBuilder();
                 StringBuilder line = new StringBuilder();
                 int columnLen = 0;
